@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class MainMenuController : MonoBehaviour
+{
+	void Start ()
+	{
+
+	}
+
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using Random = UnityEngine.Random;
+
+public class PuzzleController : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}
