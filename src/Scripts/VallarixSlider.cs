@@ -103,6 +103,15 @@ public class VallarixSlider : MonoBehaviour {
     }
 
     public void PlaceSliderMenuItem(VallarixSliderMenuItem item) {
+        Vector3 position = item.transform.localPosition;
+        int distance = item.Index * (SliderMenuItemSize + SliderMenuItemMargin) + SliderMenuItemOffset;
+        if (Direction == Directions.Horizontal) {
+            position.x = distance;
+        }
+        else {
+            position.y = distance;
+        }
+        item.transform.localPosition = position;
     }
 
     public void AddSliderMenuItemToEnd() {

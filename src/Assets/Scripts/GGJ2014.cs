@@ -48,7 +48,7 @@ public class GGJ2014 : MonoBehaviour
             CharacterBehaviour.IsLeftButton = false;
             CharacterBehaviour.IsMovementButtonPressed = true;
         }
-        else if(CharacterBehaviour.CanWalkSelf)
+        else if(CharacterBehaviour.CanWalkSelf && (Input.GetKeyUp(KeyCode.LeftArrow) || Input.GetKeyUp(KeyCode.RightArrow)))
         {
             CharacterBehaviour.IsMovementButtonPressed = false;
         }

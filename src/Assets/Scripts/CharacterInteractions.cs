@@ -1,0 +1,6 @@
+public enum CharacterInteractions
+{
+    Falling = -1,
+    OnGround = 0,
+    Rising = 1
+}

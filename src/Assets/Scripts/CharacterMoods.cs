@@ -1,0 +1,6 @@
+public enum CharacterMoods
+{
+    Happy,
+    Skeptical,
+    Brave
+}

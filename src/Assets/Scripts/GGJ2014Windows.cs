@@ -1,0 +1,9 @@
+public enum GGJ2014Windows
+{
+    MainMenu,
+    LevelSelection,
+    Game,
+    Credits,
+    Instructions,
+    Puzzle
+}

@@ -1,0 +1,6 @@
+public enum GameChildWindows
+{
+    PauseMenu,
+    GameOverMenu,
+    CongratulationsMenu
+}

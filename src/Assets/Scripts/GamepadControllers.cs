@@ -1,0 +1,7 @@
+public enum GamepadControllers
+{
+    LeftButton,
+    RightButton,
+    JumpButton,
+    MoodButton
+}

@@ -1,0 +1,5 @@
+public enum MainAxes
+{
+    Horizontal,
+    Vertical
+}

@@ -1,0 +1,5 @@
+public enum Directions
+{
+    Horizontal,
+    Vertical
+}

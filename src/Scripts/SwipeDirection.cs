@@ -1,0 +1,7 @@
+public enum SwipeDirection
+{
+    Left,
+    Right,
+    Up,
+    Down
+}

@@ -1,0 +1,24 @@
+// Stand-in for NGUI's EventDelegate: a callback held in a list, and the running of such a list.
+using System.Collections.Generic;
+
+public class EventDelegate
+{
+    public delegate void Callback();
+
+    private readonly Callback _callback;
+
+    public EventDelegate(Callback callback)
+    {
+        _callback = callback;
+    }
+
+    public static void Add(List<EventDelegate> list, Callback callback)
+    {
+        list.Add(new EventDelegate(callback));
+    }
+
+    public static void Execute(List<EventDelegate> list)
+    {
+        foreach (EventDelegate eventDelegate in list.ToArray()) eventDelegate._callback();
+    }
+}

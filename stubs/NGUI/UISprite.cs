@@ -1,0 +1,5 @@
+// Stand-in for NGUI's UISprite: a widget that shows a sprite of the atlas by name.
+public class UISprite : UIWidget
+{
+    public string spriteName = "";
+}
