@@ -149,6 +149,7 @@ public class JobTests
             Assert.Contains("\"Thank you really much!\"", Play(play, "key LeftArrow 2|key RightArrow 2|look"));
             Assert.Contains("CongratulationsLabel", play.Run("wait 3.5", "look"));
             Assert.Equal(3, play.Character.Lives);
+            Assert.DoesNotContain("CongratulationsLabel", Play(play, "click CongratulationsMainMenu|click LevelSelectionButton|click Level1|click Level1|wait 7|look"));
         }
     }
 

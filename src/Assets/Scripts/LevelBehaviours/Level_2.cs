@@ -171,6 +171,7 @@ public class Level_2 : LevelController
 
     private void KeyFoundCompleted()
     {
+        SpeakingBubbleController.SpeakingBubbleOperationCompleted -= KeyFoundCompleted;
         GGJ2014.Instance.GameController.OpenChildWindow(GameChildWindows.CongratulationsMenu);
     }
 
