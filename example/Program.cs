@@ -17,7 +17,7 @@ public static class Program
             {
                 host.Run(line);
             }
-            catch (ArgumentException e)
+            catch (Exception e) when (e is ArgumentException || e is FormatException)
             {
                 Console.WriteLine(e.Message);
             }
