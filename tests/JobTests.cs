@@ -9,7 +9,7 @@ public class JobTests
     public const string LevelTwoIntro = "click LevelSelectionButton|drag 900 360 400 360|click Level2|wait 22";
     public const string LevelTwoYard = "hold Right 2.5|wait 3|click Mood|hold Right 4|wait 12";
 
-    public static string Play(Play play, string script)
+    public static string Script(Play play, string script)
     {
         return play.Run(script.Split('|'));
     }
@@ -81,7 +81,7 @@ public class JobTests
     {
         using (Play play = new Play())
         {
-            Play(play, LevelTwoIntro);
+            Script(play, LevelTwoIntro);
             float start = play.Character.transform.localPosition.x;
             play.Run("hold Right 1");
             float held = play.Character.transform.localPosition.x;
@@ -104,7 +104,7 @@ public class JobTests
     {
         using (Play play = new Play())
         {
-            Play(play, LevelTwoIntro);
+            Script(play, LevelTwoIntro);
             LevelController level = play.Game.SelectedLevel;
             Assert.Equal(CharacterMoods.Brave, play.Character.CurrentMood);
             play.Run("key LeftControl");
@@ -131,9 +131,9 @@ public class JobTests
         using (Play play = new Play())
         {
             Assert.Contains("\"I'm almost there! I will meet my master and complete his way of teachings.\"", play.Run("click LevelSelectionButton", "click Level1", "wait 3", "look"));
-            Assert.DoesNotContain("Congratulations", Play(play, "wait 15|hold Left 1.5|wait 8|hold Right 3|wait 4.5|key RightArrow 3|look"));
+            Assert.DoesNotContain("Congratulations", Script(play, "wait 15|hold Left 1.5|wait 8|hold Right 3|wait 4.5|key RightArrow 3|look"));
             Assert.Contains("\"Hmm.. How can I go up there? If only I could jump!\"", play.Look());
-            Assert.Contains("CongratulationsLabel", Play(play, "wait 3.5|key LeftArrow 0.5|key Space|key LeftArrow 0.5|wait 1|key Space|key RightArrow 1.2|key RightArrow 1|look"));
+            Assert.Contains("CongratulationsLabel", Script(play, "wait 3.5|key LeftArrow 0.5|key Space|key LeftArrow 0.5|wait 1|key Space|key RightArrow 1.2|key RightArrow 1|look"));
         }
     }
 
@@ -142,14 +142,14 @@ public class JobTests
     {
         using (Play play = new Play())
         {
-            Assert.Contains("\"Don't be afraid child! I shall teach you all I know because I know that you are worthy.\"", Play(play, "click LevelSelectionButton|drag 900 360 400 360|click Level2|wait 10|look"));
-            Assert.Contains("\"What is this? Where is the flowers master was talking about?\"", Play(play, "wait 12|hold Right 2.5|look"));
-            Assert.Contains("\"As you can see, even thorns are tiny beautiful flowers when you set your mood right!\"", Play(play, "wait 3|click Mood|hold Right 4|wait 2|look"));
-            Assert.Contains("GetKey sprite Key", Play(play, "wait 10|key RightArrow 1.4|key Space|key Space|key RightArrow 1.8|wait 1|key RightArrow 3|look"));
-            Assert.Contains("\"Thank you really much!\"", Play(play, "key LeftArrow 2|key RightArrow 2|look"));
+            Assert.Contains("\"Don't be afraid child! I shall teach you all I know because I know that you are worthy.\"", Script(play, "click LevelSelectionButton|drag 900 360 400 360|click Level2|wait 10|look"));
+            Assert.Contains("\"What is this? Where is the flowers master was talking about?\"", Script(play, "wait 12|hold Right 2.5|look"));
+            Assert.Contains("\"As you can see, even thorns are tiny beautiful flowers when you set your mood right!\"", Script(play, "wait 3|click Mood|hold Right 4|wait 2|look"));
+            Assert.Contains("GetKey sprite Key", Script(play, "wait 10|key RightArrow 1.4|key Space|key Space|key RightArrow 1.8|wait 1|key RightArrow 3|look"));
+            Assert.Contains("\"Thank you really much!\"", Script(play, "key LeftArrow 2|key RightArrow 2|look"));
             Assert.Contains("CongratulationsLabel", play.Run("wait 3.5", "look"));
             Assert.Equal(3, play.Character.Lives);
-            Assert.DoesNotContain("CongratulationsLabel", Play(play, "click CongratulationsMainMenu|click LevelSelectionButton|click Level1|click Level1|wait 7|look"));
+            Assert.DoesNotContain("CongratulationsLabel", Script(play, "click CongratulationsMainMenu|click LevelSelectionButton|click Level1|click Level1|wait 7|look"));
         }
     }
 
@@ -158,10 +158,10 @@ public class JobTests
     {
         using (Play play = new Play())
         {
-            Play(play, LevelOne);
+            Script(play, LevelOne);
             play.Run("click NextLevel", "wait 1");
             Assert.Same(play.Game.Levels[1], play.Game.SelectedLevel);
-            Play(play, "wait 21|" + LevelTwoYard + "|click Pause");
+            Script(play, "wait 21|" + LevelTwoYard + "|click Pause");
             Vector3 paused = play.Character.transform.localPosition;
             play.Run("key RightArrow 1", "wait 1");
             Assert.Equal(paused, play.Character.transform.localPosition);
@@ -181,14 +181,14 @@ public class JobTests
     {
         using (Play play = new Play())
         {
-            string screen = Play(play, LevelTwoIntro + "|hold Right 2.5|wait 3|hold Right 1|look");
+            string screen = Script(play, LevelTwoIntro + "|hold Right 2.5|wait 3|hold Right 1|look");
             Assert.Contains("DeadLabel \"You are dead!\"", screen);
             Assert.DoesNotContain("Life3", screen);
             play.Run("wait 2");
             Assert.True(play.Character.transform.localPosition.x < 0);
-            Play(play, "wait 23|hold Right 2.5|wait 3|click Mood|hold Right 4|wait 12|key RightArrow 3|wait 1");
+            Script(play, "wait 23|hold Right 2.5|wait 3|click Mood|hold Right 4|wait 12|key RightArrow 3|wait 1");
             Assert.Equal(1, play.Character.Lives);
-            screen = Play(play, "wait 23|hold Right 2.5|wait 3|hold Right 1|wait 2.5|look");
+            screen = Script(play, "wait 23|hold Right 2.5|wait 3|hold Right 1|wait 2.5|look");
             Assert.Contains("GameOverLabel \"Game Over\"", screen);
             Assert.DoesNotContain("Life1", screen);
             Assert.Equal(0, Time.timeScale);

@@ -36,7 +36,7 @@ public class RuleTests
     {
         using (Play play = new Play())
         {
-            JobTests.Play(play, JobTests.LevelTwoIntro);
+            JobTests.Script(play, JobTests.LevelTwoIntro);
             play.Character.Jump();
             Assert.Equal(880, play.Character.VerticalMovementVector.y);
             play.Character.Jump();
@@ -56,7 +56,7 @@ public class RuleTests
     {
         using (Play play = new Play())
         {
-            JobTests.Play(play, "click LevelSelectionButton|click Level1|wait 18|hold Left 1.5|wait 8|hold Right 3|wait 4.5|key RightArrow 3");
+            JobTests.Script(play, "click LevelSelectionButton|click Level1|wait 18|hold Left 1.5|wait 8|hold Right 3|wait 4.5|key RightArrow 3");
             float x = play.Character.transform.localPosition.x;
             Assert.InRange(x, 2600, 2700);
             play.Run("key RightArrow 1");
@@ -72,7 +72,7 @@ public class RuleTests
     {
         using (Play play = new Play())
         {
-            JobTests.Play(play, JobTests.LevelTwoIntro);
+            JobTests.Script(play, JobTests.LevelTwoIntro);
             GameController controller = play.Game.GameController;
             controller.PauseGame();
             Assert.Equal(0, Time.timeScale);
@@ -197,7 +197,7 @@ public class RuleTests
     {
         using (Play play = new Play())
         {
-            JobTests.Play(play, JobTests.LevelTwoIntro + "|hold Right 2");
+            JobTests.Script(play, JobTests.LevelTwoIntro + "|hold Right 2");
             LevelController level = play.Game.SelectedLevel;
             Assert.True(Camera.main.transform.position.x > 0.5f);
             Assert.NotEqual(0, level.BackgroundObjects[1].localPosition.x);
@@ -237,7 +237,7 @@ public class RuleTests
     {
         using (Play play = new Play())
         {
-            JobTests.Play(play, JobTests.LevelTwoIntro);
+            JobTests.Script(play, JobTests.LevelTwoIntro);
             string touched = "";
             TriggerBehavior.CharacterTouched += name => touched += name + " ";
             play.Run("key RightArrow 2.2", "wait 1");
