@@ -40,7 +40,13 @@ public class Host
                 Engine.Frame();
                 break;
             case "choose/3":
-                Find(words[1]).GetComponent<UIPopupList>().value = words[2];
+                UIPopupList list = Find(words[1]).GetComponent<UIPopupList>();
+                if (!list.items.Contains(words[2]))
+                {
+                    _output.WriteLine("{0} has no item {1}", words[1], words[2]);
+                    break;
+                }
+                list.value = words[2];
                 Engine.Frame();
                 break;
             case "wait/2":
@@ -112,7 +118,8 @@ public class Host
             UILabel label = gameObject.GetComponent<UILabel>();
             UISprite sprite = gameObject.GetComponent<UISprite>();
             if (label != null) _output.WriteLine("{0} \"{1}\" at {2}", gameObject.name, label.text, gameObject.transform.localPosition);
-            if (sprite != null) _output.WriteLine("{0} sprite {1} alpha {2} at {3}", gameObject.name, sprite.spriteName, sprite.color.a, gameObject.transform.localPosition);
+            if (sprite != null) _output.WriteLine("{0} sprite {1} color ({2}, {3}, {4}, {5}) at {6}", gameObject.name, sprite.spriteName,
+                sprite.color.r, sprite.color.g, sprite.color.b, sprite.color.a, gameObject.transform.localPosition);
         }
         CharacterBehaviour character = Game.CharacterBehaviour;
         if (character.gameObject.activeInHierarchy)

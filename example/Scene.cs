@@ -133,7 +133,6 @@ public static class Scene
         game.CharacterBehaviour.DownGravity = 1600;
         game.CharacterBehaviour.JumpSpeed = 800;
         game.CharacterBehaviour.MovementSpeed = 240;
-        
 
         Level_1 level1 = Level<Level_1>(root.transform, "Level_1");
         Ground(level1.CommonLayer, "Ground", 1350, -320, 3900, 200);

@@ -69,7 +69,7 @@ public class JobTests
             Assert.Contains("\"Fastest Turn: -\"", screen);
             screen = play.Run("drag 900 360 400 360", "wait 1", "look");
             Assert.Contains("\"Opening Chakras! (Level 2)\"", screen);
-            Assert.Contains("Level2 sprite Level2 alpha 1 at (500.0", screen);
+            Assert.Contains("Level2 sprite Level2 color (1, 1, 1, 1) at (500.0", screen);
             play.Run("click Level2");
             Assert.Same(play.Game.Levels[1], play.Game.SelectedLevel);
             Assert.True(play.Game.Levels[1].gameObject.activeSelf);
@@ -202,10 +202,10 @@ public class JobTests
         {
             play.Game.GatherPuzzlePiece(3);
             string screen = play.Run("click PuzzleButton", "look");
-            Assert.Contains("Piece3 sprite Piece3 alpha 0.8", screen);
-            Assert.Contains("Piece4 sprite Piece4 alpha 1", screen);
+            Assert.Contains("Piece3 sprite Piece3 color (1, 1, 1, 0.8)", screen);
+            Assert.Contains("Piece4 sprite Piece4 color (1, 1, 1, 1)", screen);
             for (int piece = 1; piece <= 12; piece++) play.Game.CollectedPuzzlesList.Add(piece);
-            Assert.Contains("Piece4 sprite Piece4 alpha 0 ", play.Run("click PuzzleBack", "click PuzzleButton", "look"));
+            Assert.Contains("Piece4 sprite Piece4 color (1, 1, 1, 0) ", play.Run("click PuzzleBack", "click PuzzleButton", "look"));
         }
     }
 

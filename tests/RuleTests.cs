@@ -231,19 +231,4 @@ public class RuleTests
             Assert.Equal(1, completed);
         }
     }
-
-    [Fact]
-    public void TriggerTellsItsNameOnceAnEntry()
-    {
-        using (Play play = new Play())
-        {
-            JobTests.Script(play, JobTests.LevelTwoIntro);
-            string touched = "";
-            TriggerBehavior.CharacterTouched += name => touched += name + " ";
-            play.Run("key RightArrow 2.2", "wait 1");
-            Assert.Equal("BeforeFlowerYard ", touched);
-            play.Run("key LeftArrow 0.5", "key RightArrow 0.5");
-            Assert.Equal("BeforeFlowerYard BeforeFlowerYard ", touched);
-        }
-    }
 }

@@ -17,7 +17,7 @@ namespace UnityEngine
                 Awoken = true;
                 Engine.Call(this, "Awake");
             }
-            if (enabled && !Live && gameObject.activeInHierarchy)
+            if (!Live && gameObject.activeInHierarchy)
             {
                 Live = true;
                 Engine.Call(this, "OnEnable");

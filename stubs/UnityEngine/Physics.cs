@@ -13,22 +13,16 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
 
         internal Vector3 Min
         {
-            get { return WorldCenter - HalfSize; }
+            get { return transform.position - HalfSize; }
         }
 
         internal Vector3 Max
         {
-            get { return WorldCenter + HalfSize; }
-        }
-
-        private Vector3 WorldCenter
-        {
-            get { return transform.position + Vector3.Scale(transform.lossyScale, center); }
+            get { return transform.position + HalfSize; }
         }
 
         private Vector3 HalfSize
