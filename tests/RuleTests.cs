@@ -127,6 +127,12 @@ public class RuleTests
             play.Run("wait 1.1");
             Release();
             Assert.Equal("tap drag end Right drag end drag end ", events);
+            float speed = 0;
+            VallarixGestureManager.OnSwipe += (start, direction, velocity) => speed = velocity;
+            Engine.Objects().Find(o => o.name == "_VallarixGestureManager").GetComponent<VallarixGestureManager>().Direction = Directions.Vertical;
+            play.Run("drag 640 200 640 500");
+            Assert.EndsWith("drag end Up ", events);
+            Assert.InRange(speed, 1500, 1700);
         }
     }
 
@@ -171,6 +177,38 @@ public class RuleTests
             Release();
             Assert.Equal(0, slider.CenteredSliderMenuItem.Index);
             Assert.Contains("\"Welcome To The Jungle! (Level 1)\"", play.Look());
+        }
+    }
+
+    [Fact]
+    public void SliderLeftWhileTheFingerIsDownFollowsItNoMoreAndOnceWhenBack()
+    {
+        using (Play play = new Play())
+        {
+            play.Run("click LevelSelectionButton");
+            Transform items = play.Game.LevelSelectionController.LevelSlider.SliderMenuItemContainerScript.transform;
+            Drag(900, 860);
+            play.Game.OpenWindow(GGJ2014Windows.MainMenu);
+            Drag(860, 800);
+            Release();
+            Assert.Equal(0, items.localPosition.x);
+            play.Run("click LevelSelectionButton");
+            Drag(900, 860, 800);
+            Assert.Equal(-60, items.localPosition.x);
+        }
+    }
+
+    [Fact]
+    public void VerticalSliderCentresItsFirstItem()
+    {
+        using (Play play = new Play())
+        {
+            VallarixSlider slider = play.Game.LevelSelectionController.LevelSlider;
+            slider.Direction = Directions.Vertical;
+            slider.SliderMenuItemOffset = 100;
+            play.Run("click LevelSelectionButton");
+            Assert.Equal(-100, slider.SliderMenuItemContainerScript.transform.localPosition.y);
+            Assert.Equal(0, slider.CenteredSliderMenuItem.Index);
         }
     }
 

@@ -230,7 +230,7 @@ public class VallarixGestureManager : MonoBehaviour {
                 if (_isMoved) {
                     FireOnDragEndEvent(_touchPoint);
                     if (!_isSwipeFailed && !(Time.time - _lastMoveTime > 1.0f)) {
-                        FireOnSwipeEvent(_startPoint, _swipeDirection, (_touchPoint.x - _startPoint.x) / (Time.time - _startTime));
+                        FireOnSwipeEvent(_startPoint, _swipeDirection, (Direction == Directions.Horizontal ? _touchPoint.x - _startPoint.x : _touchPoint.y - _startPoint.y) / (Time.time - _startTime));
                     }
                 } else {
                     FireOnTapEvent(_startPoint);

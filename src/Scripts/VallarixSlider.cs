@@ -93,7 +93,7 @@ public class VallarixSlider : MonoBehaviour {
             }
         }
         if (item.Index == 0) {
-            StartCoroutine(SliderMenuItemContainerScript.FixScreen(-item.transform.localPosition.x, true));
+            StartCoroutine(SliderMenuItemContainerScript.FixScreen(Direction == Directions.Vertical ? -item.transform.localPosition.y : -item.transform.localPosition.x, true));
             CenteredSliderMenuItem = item;
         }
         SliderMenuItemContainerScript.RecalculateMinPoint();

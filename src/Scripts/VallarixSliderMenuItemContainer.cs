@@ -5,6 +5,7 @@ using System.Collections.Generic;
 public class VallarixSliderMenuItemContainer : MonoBehaviour {
     private VallarixSlider _slider;
     private bool _isActiveItemChanged;
+    private bool _isFingerDown;
     private Transform _body;
     private float _imageSize;
     private float _imageMargin;
@@ -58,7 +59,11 @@ public class VallarixSliderMenuItemContainer : MonoBehaviour {
     }
 
     private void OnDisable() {
+        if (_isFingerDown) {
+            OnFingerUp(Vector2.zero);
+        }
         VallarixGestureManager.OnFingerDown -= OnFingerDown;
+        IsDragInProgress = false;
     }
 
     private void OnFingerDown(Vector2 fingerpos) {
@@ -71,9 +76,11 @@ public class VallarixSliderMenuItemContainer : MonoBehaviour {
         VallarixGestureManager.OnDragMove += OnDragMove;
         VallarixGestureManager.OnDragBegin += OnDragBegin;
         VallarixGestureManager.OnFingerDown -= OnFingerDown;
+        _isFingerDown = true;
     }
 
     private void OnFingerUp(Vector2 fingerpos) {
+        _isFingerDown = false;
         VallarixGestureManager.OnFingerUp -= OnFingerUp;
         VallarixGestureManager.OnSwipe -= OnSwipe;
         VallarixGestureManager.OnDragEnd -= OnDragEnd;
