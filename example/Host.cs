@@ -41,6 +41,7 @@ public class Host
                 break;
             case "choose/3":
                 UIPopupList list = Find(words[1]).GetComponent<UIPopupList>();
+                if (list == null) throw new ArgumentException(words[1] + " is no popup list");
                 if (!list.items.Contains(words[2]))
                 {
                     _output.WriteLine("{0} has no item {1}", words[1], words[2]);

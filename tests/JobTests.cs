@@ -246,6 +246,7 @@ public class JobTests
         {
             Assert.Equal(new[] { "English", "Turkish" }, play.Game.MainMenuController.GetComponentInChildren<UIPopupList>().items);
             Assert.Contains("Language Turkish", play.Run("choose LanguagePopup Turkish", "look"));
+            Assert.Throws<System.ArgumentException>(() => play.Run("choose LevelSelectionButton English"));
         }
     }
 
