@@ -265,8 +265,7 @@ public class CharacterBehaviour : MonoBehaviour
         if (CollidedDirection != PlayerCurrentDirection)
         {
             CollidedDirection = ObjectDirections.None;
-            int directionValue = (int)PlayerCurrentDirection;
-            _horizontalMovementVector = (Vector3.right * (directionValue * MovementSpeed));
+            _horizontalMovementVector = Vector3.right * ((int)PlayerCurrentDirection * MovementSpeed);
         }
         else
         {
